@@ -1,5 +1,5 @@
-// A plain stand-in for the Unity engine: the members that src/ calls, and for the host (example/)
-// the scene's objects, a frame loop with a simple physics step, touches and stored preferences.
+// A plain stand-in for the Unity engine: what src/ calls, and for the host (example/) the scene,
+// a frame loop, a physics step, touches and stored preferences.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,14 +9,14 @@ using System.Reflection;
 namespace UnityEngine {
 	public struct Vector2 {
 		public float x, y;
-		public static Vector2 zero => new Vector2 (0, 0);
+		public static Vector2 zero => default;
 		public Vector2 (float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 operator - (Vector2 a, Vector2 b) => new Vector2 (a.x - b.x, a.y - b.y);
 	}
 
 	public struct Vector3 {
 		public float x, y, z;
-		public static Vector3 zero => new Vector3 (0, 0, 0);
+		public static Vector3 zero => default;
 		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public static Vector3 operator * (Vector3 a, float d) => new Vector3 (a.x * d, a.y * d, a.z * d);
 		public static Vector3 operator + (Vector3 a, Vector3 b) => new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z);
@@ -41,8 +41,7 @@ namespace UnityEngine {
 		public static int Range (int min, int max) => random.Next (min, max);
 		public static float Range (float min, float max) => min + (float) random.NextDouble () * (max - min);
 		public static Quaternion rotation { get {
-			float u = Range (0f, 1), v = Range (0f, 2 * MathF.PI), w = Range (0f, 2 * MathF.PI);
-			float s = MathF.Sqrt (1 - u), t = MathF.Sqrt (u);
+			float u = Range (0f, 1), v = Range (0f, 6.2832f), w = Range (0f, 6.2832f), s = MathF.Sqrt (1 - u), t = MathF.Sqrt (u);
 			return new Quaternion { x = s * MathF.Sin (v), y = s * MathF.Cos (v), z = t * MathF.Sin (w), w = t * MathF.Cos (w) };
 		} }
 	}
@@ -121,7 +120,7 @@ namespace UnityEngine {
 	}
 
 	public class Transform : Component {
-		public Vector3 position, localScale = new Vector3 (1, 1, 1);
+		public Vector3 position, localScale;
 		public Quaternion rotation;
 	}
 
@@ -182,7 +181,7 @@ namespace UnityEngine {
 
 	public static class PlayerPrefs {
 		// The key=value file; tests set their own.
-		public static string path = Environment.GetFolderPath (Environment.SpecialFolder.UserProfile) + "/.basket-prefs";
+		public static string path = Environment.GetEnvironmentVariable ("HOME") + "/.basket-prefs";
 
 		static Dictionary<string, string> Read () => File.Exists (path) ? File.ReadAllLines (path).Select (l => l.Split ('=')).ToDictionary (p => p[0], p => p[1]) : new Dictionary<string, string> ();
 
@@ -190,7 +189,7 @@ namespace UnityEngine {
 
 		public static void SetInt (string key, int value) {
 			Dictionary<string, string> d = Read ();
-			d[key] = value.ToString ();
+			d[key] = "" + value;
 			File.WriteAllLines (path, d.Select (kv => kv.Key + "=" + kv.Value));
 		}
 	}
@@ -205,7 +204,7 @@ namespace UnityEngine {
 			Physics ();
 			SendAll ("Update");
 			SendAll ("Start");
-			foreach (GameObject o in objects ()) {
+			foreach (GameObject o in Object.objects.ToArray ()) {
 				Renderer r = o.GetComponent<Renderer> ();
 				if (r == null) continue;
 				bool seen = Camera.main.Sees (o.transform.position);
@@ -215,25 +214,21 @@ namespace UnityEngine {
 			Input.touches = new Touch[0];
 		}
 
-		static GameObject[] objects () => Object.objects.ToArray ();
-
 		static void SendAll (string message) {
-			foreach (GameObject o in objects ()) Send (o, message);
+			foreach (GameObject o in Object.objects.ToArray ()) Send (o, message);
 		}
 
 		static void Send (GameObject o, string message, params object[] args) {
 			foreach (Component c in o.components.ToArray ()) {
-				if (o.destroyed || !(c is MonoBehaviour m)) continue;
-				if (message == "Start") {
-					if (m.started) continue;
-					m.started = true;
-				}
+				// Start comes first, and once.
+				if (o.destroyed || !(c is MonoBehaviour m) || message == "Start" && m.started) continue;
+				m.started = true;
 				c.GetType ().GetMethod (message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke (c, args);
 			}
 		}
 
 		static void Physics () {
-			foreach (GameObject o in objects ()) {
+			foreach (GameObject o in Object.objects.ToArray ()) {
 				Rigidbody b = o.GetComponent<Rigidbody> ();
 				if (b == null) continue;
 				if (b.constraints != RigidbodyConstraints.FreezeAll) {
@@ -242,18 +237,15 @@ namespace UnityEngine {
 				}
 				b.force = Vector3.zero;
 			}
-			Collider[] all = objects ().Select (o => o.GetComponent<Collider> ()).Where (c => c != null).ToArray ();
-			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)> ();
-			for (int i = 0; i < all.Length; i++)
-				for (int j = i + 1; j < all.Length; j++)
-					if (Overlap (all[i].transform, all[j].transform)) {
-						now.Add ((all[i], all[j]));
-						if (!meeting.Contains ((all[i], all[j]))) {
-							Meet (all[i], all[j]);
-							Meet (all[j], all[i]);
-						}
+			Collider[] all = Object.objects.Select (o => o.GetComponent<Collider> ()).Where (c => c != null).ToArray ();
+			HashSet<(Collider, Collider)> was = meeting;
+			meeting = new HashSet<(Collider, Collider)> ();
+			foreach (Collider a in all)
+				foreach (Collider b in all.SkipWhile (c => c != a).Skip (1))
+					if (Overlap (a.transform, b.transform) && meeting.Add ((a, b)) && !was.Contains ((a, b))) {
+						Meet (a, b);
+						Meet (b, a);
 					}
-			meeting = now;
 		}
 
 		static bool Overlap (Transform a, Transform b) {
