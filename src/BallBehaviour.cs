@@ -118,9 +118,9 @@ public class BallBehaviour : MonoBehaviour {
 					if (rigidBody.velocity.y == 0 && difTouch.y > 0) {
 						float rotation = difTouch.x / difTouch.y;
 						// The ratio 1.732 is tan 60 degrees, so swipes tilted more than 60 degrees
-						// from vertical are ignored; for example x 100, y 50 gives 2 and does not
+						// from vertical either way are ignored; for example x 100, y 50 gives 2 and does not
 						// throw.
-						if (rotation < 1.732) {
+						if (Mathf.Abs (rotation) < 1.732) {
 							rigidBody.constraints = RigidbodyConstraints.None;
 							// The sideways speed follows the swipe slope: a slope of 0.5 gives x
 							// speed 2 next to the fixed 8.3 up and 4 forward.

@@ -44,6 +44,7 @@ public class GameTests {
 		Rigidbody body = Ball.GetComponent<Rigidbody> ();
 		Program.Swipe (0, -100);
 		Program.Swipe (100, 50);
+		Program.Swipe (-100, 50);
 		Assert.Equal (0, ColliderScript.tried);
 		Assert.Equal (RigidbodyConstraints.FreezeAll, body.constraints);
 		Program.Touch (TouchPhase.Began, 0, 0);
