@@ -42,9 +42,8 @@ public class BallBehaviour : MonoBehaviour {
 	void Update () {
 		if (!hasAppeared) {
 			// The ball is pushed up from y -5 until it first reaches y 0, then stopped.
-			rigidBody.AddForce (new Vector3 (0,100,000));
-			Vector3 temp1 = transform.position;
-			if (temp1.y >= 0) {
+			rigidBody.AddForce (new Vector3 (0,100,0));
+			if (transform.position.y >= 0) {
 				hasAppeared = true;
 				rigidBody.velocity = new Vector3 (0, 0, 0);
 
@@ -52,9 +51,8 @@ public class BallBehaviour : MonoBehaviour {
 		}
 
 		if (hasAppeared && !isBallReady) {
-			Vector3 temp1 = transform.position;
 			// After rising, the ball falls back to y 0 and is frozen there until a throw frees it.
-			if (temp1.y <= 0) {
+			if (transform.position.y <= 0) {
 				transform.position = new Vector3 (transform.position.x, 0, 0);
 				rigidBody.constraints = RigidbodyConstraints.FreezeAll;
 				rigidBody.velocity = new Vector3 (0, 0, 0);
