@@ -14,28 +14,28 @@ public class BallBehaviour : MonoBehaviour {
 	public GameObject holder;
 	int touchMoveCount;
 
-	AudioSource audioSource, audioSource0;
+	AudioSource hitSound, throwSound;
 
 	void Start () {
-		Vector3 screenEdge = Camera.main.ScreenToWorldPoint (new Vector3 (0,0,6.33f));
-		Vector3 screenEdge2 = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width,0,6.33f));
-		Vector3 screenEdge3 = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width,Screen.height,6.33f));
+		Vector3 bottomLeft = Camera.main.ScreenToWorldPoint (new Vector3 (0,0,6.33f));
+		Vector3 bottomRight = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width,0,6.33f));
+		Vector3 topRight = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width,Screen.height,6.33f));
 		// Taken as one tenth of the world y at the top of the screen.
-		maxHeight = screenEdge3.y / 10;
+		maxHeight = topRight.y / 10;
 
 
-		float width = (screenEdge2.x - screenEdge.x) * scaleA;
+		float width = (bottomRight.x - bottomLeft.x) * scaleA;
 		gameObject.GetComponent<Renderer>().material = ballTextures[Random.Range(0,ballTextures.Length)];
 		transform.rotation = Random.rotation;
 		rigidBody = GetComponent<Rigidbody> ();
 		rigidBody.constraints = RigidbodyConstraints.FreezeAll;
 		rigidBody.constraints = RigidbodyConstraints.None;
 		transform.localScale = new Vector3 (width, width, width);
-		transform.position = new Vector3 (Random.Range (width / 2 + screenEdge.x, screenEdge2.x - width / 2),-5 ,0);
+		transform.position = new Vector3 (Random.Range (width / 2 + bottomLeft.x, bottomRight.x - width / 2),-5 ,0);
 
 		ColliderScript.shouldAddScore = true;
-		audioSource = holder.GetComponent<AudioSource> ();
-		audioSource0 = GetComponent<AudioSource> ();
+		hitSound = holder.GetComponent<AudioSource> ();
+		throwSound = GetComponent<AudioSource> ();
 
 	}
 
@@ -125,7 +125,7 @@ public class BallBehaviour : MonoBehaviour {
 							rigidBody.velocity = new Vector3 (rotation*4 , 8.3f, 4);
 							ColliderScript.tried ++;
 
-							audioSource0.Play ();
+							throwSound.Play ();
 						}
 					}
 			}
@@ -178,7 +178,7 @@ public class BallBehaviour : MonoBehaviour {
 
 	void OnCollisionEnter(Collision col){
 		if (col.collider.name.Contains ("Cylinder")) {
-			audioSource.Play ();
+			hitSound.Play ();
 		}
 	}
 }

@@ -35,12 +35,12 @@ public class InitialConfig : MonoBehaviour {
 
 		// xPos and yPos are fractions of the screen size, placed at depth zPosition.
 		Vector3 screenPosition = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width * xPos,screenHeight * yPos,zPosition));
-		Vector3 screenEdge = Camera.main.ScreenToWorldPoint (new Vector3 (0,0,zPosition));
-		Vector3 screenEdge2 = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width,0,zPosition));
-		Vector3 screenEdge3 = Camera.main.ScreenToWorldPoint (new Vector3 (0,screenHeight,zPosition));
+		Vector3 bottomLeft = Camera.main.ScreenToWorldPoint (new Vector3 (0,0,zPosition));
+		Vector3 bottomRight = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width,0,zPosition));
+		Vector3 topLeft = Camera.main.ScreenToWorldPoint (new Vector3 (0,screenHeight,zPosition));
 		// Scale follows the visible world width and half the visible height at that depth, so
 		// objects fit any screen.
-		transform.localScale = new Vector3 (scaleX * (screenEdge2.x - screenEdge.x), scaleY * (screenEdge3.y - screenEdge.y)/2, scaleX*(screenEdge2.x - screenEdge.x)) ;
+		transform.localScale = new Vector3 (scaleX * (bottomRight.x - bottomLeft.x), scaleY * (topLeft.y - bottomLeft.y)/2, scaleX*(bottomRight.x - bottomLeft.x)) ;
 		transform.position = screenPosition;
 
 	}
